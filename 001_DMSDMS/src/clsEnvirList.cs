@@ -58,9 +58,8 @@ namespace DMS.DMS
 					returnVal = "Coast";
 					break;
 				case EnviName.Island:
-					// The lower-case name becomes a folder name under GameData, Skins and
-					// DMS_Backup.
-					returnVal = "island";
+					// The name becomes a folder name under GameData, Skins and DMS_Backup.
+					returnVal = "Island";
 					break;
 				case EnviName.Rally:
 					returnVal = "Rally";

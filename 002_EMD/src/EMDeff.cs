@@ -325,7 +325,7 @@ namespace EMD {
         private static string SkinFilePath(string root, ModClass mod) {
             string skins = Path.GetFullPath(Path.Combine(root, "GameData\\Skins"));
             string path = Path.GetFullPath(Path.Combine(skins, mod.getEnvi() + "\\Mod\\" + mod.getZipName()));
-            if (!path.StartsWith(skins.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase)) {
+            if (!path.StartsWith(skins.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)) {
                 return null;
             }
             return path;
@@ -455,7 +455,7 @@ namespace EMD {
         [DllImport("user32.dll")]
         private static extern bool ReleaseCapture();
 
-        public DMSform(string tmopath, string tmspath) {
+        public DMSform(string tmopath, string tmspath, string tmnpath) {
             //
             // Requis pour la prise en charge du Concepteur Windows Forms
             //
@@ -463,7 +463,7 @@ namespace EMD {
             this.DMSList = new DMS.DMS.clsEnvirList(tmopath, tmspath, tmnpath);
             this.tmopath = tmopath;
             this.tmspath = tmspath;
-            this.tmspath = tmnpath;
+            this.tmnpath = tmnpath;
         }
 
         /// <summary>
@@ -653,30 +653,37 @@ namespace EMD {
 
         private void Option_Load(object sender, EventArgs e) {
             if (this.tmopath != "") {
-                this.DMSList.addEnv(DMS.DMS.EnviName.TMDayEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMDayEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.DMSList.addEnv(DMS.DMS.EnviName.TMNightEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMNightEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.DMSList.addEnv(DMS.DMS.EnviName.TMRallyEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMRallyEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.ck_snow.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TMNightEnvi).GetModName() != "");
-                this.ck_speed.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TMDayEnvi).GetModName() != "");
-                this.ck_rally.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TMRallyEnvi).GetModName() != "");
+                this.DMSList.addEnv(DMS.DMS.EnviName.Speed);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Speed).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.DMSList.addEnv(DMS.DMS.EnviName.Snow);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Snow).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.DMSList.addEnv(DMS.DMS.EnviName.Rally);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Rally).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.ck_snow.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Snow).GetModName() != "");
+                this.ck_speed.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Speed).GetModName() != "");
+                this.ck_rally.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Rally).GetModName() != "");
             } else {
                 this.ck_snow.Enabled = this.ck_speed.Enabled = this.ck_rally.Enabled = false;
             }
             if (this.tmspath != "") {
-                this.DMSList.addEnv(DMS.DMS.EnviName.TmsBayEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsBayEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.DMSList.addEnv(DMS.DMS.EnviName.TmsStadiumEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsStadiumEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.DMSList.addEnv(DMS.DMS.EnviName.TmsIslandEnvi);
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsIslandEnvi).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
-                this.ck_bay.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TmsBayEnvi).GetModName() != "");
-                this.ck_island.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TmsIslandEnvi).GetModName() != "");
-                this.ck_coast.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.TmsStadiumEnvi).GetModName() != "");
+                this.DMSList.addEnv(DMS.DMS.EnviName.Bay);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Bay).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.DMSList.addEnv(DMS.DMS.EnviName.Coast);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Coast).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.DMSList.addEnv(DMS.DMS.EnviName.Island);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Island).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.ck_bay.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Bay).GetModName() != "");
+                this.ck_island.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Island).GetModName() != "");
+                this.ck_coast.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Coast).GetModName() != "");
             } else {
                 this.ck_bay.Enabled = this.ck_island.Enabled = this.ck_coast.Enabled = false;
+            }
+            if (this.tmnpath != "") {
+                this.DMSList.addEnv(DMS.DMS.EnviName.Stadium);
+                this.DMSList.getEnv(DMS.DMS.EnviName.Stadium).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);
+                this.ck_Stadium.Enabled = (this.DMSList.getEnv(DMS.DMS.EnviName.Stadium).GetModName() != "");
+            } else {
+                this.ck_Stadium.Enabled = false;
             }
         }
         private void cmd_ok_Click(object sender, EventArgs e) {
@@ -685,32 +692,32 @@ namespace EMD {
 
         private void cmd_restaure_Click(object sender, EventArgs e) {
             if (this.ck_snow.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMNightEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Snow).PRestore();
                 this.ck_snow.Checked = false;
                 this.ck_snow.Enabled = false;
             }
             if (this.ck_speed.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMDayEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Speed).PRestore();
                 this.ck_speed.Checked = false;
                 this.ck_speed.Enabled = false;
             }
             if (this.ck_rally.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TMRallyEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Rally).PRestore();
                 this.ck_rally.Checked = false;
                 this.ck_rally.Enabled = false;
             }
             if (this.ck_bay.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsBayEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Bay).PRestore();
                 this.ck_bay.Checked = false;
                 this.ck_bay.Enabled = false;
             }
             if (this.ck_island.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsIslandEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Island).PRestore();
                 this.ck_island.Checked = false;
                 this.ck_island.Enabled = false;
             }
             if (this.ck_coast.Checked) {
-                this.DMSList.getEnv(DMS.DMS.EnviName.TmsStadiumEnvi).PRestore();
+                this.DMSList.getEnv(DMS.DMS.EnviName.Coast).PRestore();
                 this.ck_coast.Checked = false;
                 this.ck_coast.Enabled = false;
             }
@@ -726,20 +733,20 @@ namespace EMD {
         }
 
         private void affmessage(DMS.DMS.Message msg, string env, string zip) {
-            if (msg == DMS.DMS.Message.End) {
+            if (msg == DMS.DMS.Message.MSG_END) {
                 this.Enabled = true;
                 return;
             }
             switch (msg) {
-                case DMS.DMS.Message.Backup:
+                case DMS.DMS.Message.MSG_BACKUP:
                     this.lbl_message.Text = "Create Backup for " + env; break;
-                case DMS.DMS.Message.Install:
+                case DMS.DMS.Message.MSG_INSTALL:
                     this.lbl_message.Text = "Install mod " + zip + " for " + env; break;
-                case DMS.DMS.Message.Uninstall:
+                case DMS.DMS.Message.MSG_REMOVE:
                     this.lbl_message.Text = "Uninstall mod " + zip + " for " + env; break;
-                case DMS.DMS.Message.Restore:
+                case DMS.DMS.Message.MSG_RETORE:
                     this.lbl_message.Text = "Restore Envrionment " + env; break;
-                case DMS.DMS.Message.Unzip:
+                case DMS.DMS.Message.MSG_EXTRACT:
                     this.lbl_message.Text = "Extract zip " + zip; break;
                 default:
                     break;

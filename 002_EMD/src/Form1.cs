@@ -921,26 +921,26 @@ namespace EMD
 			DMSList = new clsEnvirList(AllMod.tmopath,AllMod.tmspath,AllMod.tmnpath);
 			if(AllMod.tmopath != "")
 			{
-				DMSList.addEnv(EnviName.S_Original_Menu);
-				DMSList.getEnv(EnviName.S_Original_Menu).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Original_Multi);
-				DMSList.getEnv(EnviName.S_Original_Multi).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Original_Solo);
-				DMSList.getEnv(EnviName.S_Original_Solo).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Snow);
+				DMSList.getEnv(EnviName.Snow).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Speed);
+				DMSList.getEnv(EnviName.Speed).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Rally);
+				DMSList.getEnv(EnviName.Rally).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 			if(AllMod.tmspath != "")
 			{
-				DMSList.addEnv(EnviName.S_Sunrise_Solo);
-				DMSList.getEnv(EnviName.S_Sunrise_Solo).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Sunrise_Menu);
-				DMSList.getEnv(EnviName.S_Sunrise_Menu).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Sunrise_Multi);
-				DMSList.getEnv(EnviName.S_Sunrise_Multi).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Island);
+				DMSList.getEnv(EnviName.Island).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Bay);
+				DMSList.getEnv(EnviName.Bay).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Coast);
+				DMSList.getEnv(EnviName.Coast).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 			if(AllMod.tmnpath != "")
 			{
-				DMSList.addEnv(EnviName.S_Nation);
-				DMSList.getEnv(EnviName.S_Nation).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Stadium);
+				DMSList.getEnv(EnviName.Stadium).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 		}
 
@@ -1247,9 +1247,9 @@ namespace EMD
 			// 2 rows checked, checking a third gives 3 and unchecking one gives 1.
 			int count = (e.NewValue == CheckState.Checked)?lst_mods.CheckedItems.Count+1 : lst_mods.CheckedItems.Count-1;
 
-			// The row position is passed as the ViewMod index. cmd_dlall_Click and
-			// cmd_delall_Click pass CheckedIndices the same way.
-			Statut sSelect = ViewMod.getValue(e.Index).statut;
+			// The row's Tag, set by load_list, is the ViewMod index, since a sort moves the rows.
+			// cmd_dlall_Click and cmd_delall_Click read the checked rows' Tags the same way.
+			Statut sSelect = ViewMod.getValue(Convert.ToInt32(lst_mods.Items[e.Index].Tag)).statut;
 			if(sSelect == Statut.news || sSelect == Statut.update)
 			{
 				if(e.NewValue == CheckState.Checked)
@@ -1365,27 +1365,27 @@ namespace EMD
 		}
 
 		/// <summary>
-		/// Stop hides the panel. Every other message updates the label and shows the panel.
+		/// MSG_END hides the panel. Every other message updates the label and shows the panel.
 		/// </summary>
 		private void affmessage(DMS.DMS.Message msg,string env, string zip)
 		{
-			if(msg != DMS.DMS.Message.Stop)
+			if(msg != DMS.DMS.Message.MSG_END)
 			{
 				switch (msg)
 				{
-					case (DMS.DMS.Message.Backup) :
+					case (DMS.DMS.Message.MSG_BACKUP) :
 						lbl_message.Text = "Create Backup for " + env;
 						break;
-					case (DMS.DMS.Message.Copy) :
+					case (DMS.DMS.Message.MSG_INSTALL) :
 						lbl_message.Text = "Install mod " + zip + " for " + env;
 						break;
-					case(DMS.DMS.Message.Delet) :
+					case(DMS.DMS.Message.MSG_REMOVE) :
 						lbl_message.Text = "Uninstall mod " + zip + " for " + env;
 						break;
-					case(DMS.DMS.Message.Restore) :
+					case(DMS.DMS.Message.MSG_RETORE) :
 						lbl_message.Text = "Restore Envrionment " + env;
 						break;
-					case(DMS.DMS.Message.Unzip) :
+					case(DMS.DMS.Message.MSG_EXTRACT) :
 						lbl_message.Text = "Extract zip " + zip;
 						break;
 				}
@@ -1441,7 +1441,7 @@ namespace EMD
 					{
 						// When the mod being erased is the environment's current default, the
 						// environment is restored first.
-						if(DMSList.getEnv(CurrentMod.convert2DMS()).sName == CurrentMod.getZipName())
+						if(DMSList.getEnv(CurrentMod.convert2DMS()).GetModName() == CurrentMod.getZipName())
 						{
 							DMSList.getEnv(CurrentMod.convert2DMS()).PRestore();
 						}
@@ -1469,8 +1469,9 @@ namespace EMD
 				ArrayList tomod = new ArrayList();
 				// Only checked rows whose status is New or Update are downloaded. Other checked
 				// rows are skipped.
-				foreach(int i in lst_mods.CheckedIndices)
+				foreach(ListViewItem itm in lst_mods.CheckedItems)
 				{						
+					int i = Convert.ToInt32(itm.Tag);
 					Statut s = ViewMod.getValue(i).statut;
 					if(s == Statut.news || s == Statut.update)
 						tomod.Add(ViewMod.getValue(i));
@@ -1498,26 +1499,26 @@ namespace EMD
 			DMSList = new clsEnvirList(AllMod.tmopath,AllMod.tmspath,AllMod.tmnpath);
 			if(AllMod.tmopath != "")
 			{
-				DMSList.addEnv(EnviName.S_Original_Menu);
-				DMSList.getEnv(EnviName.S_Original_Menu).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Original_Multi);
-				DMSList.getEnv(EnviName.S_Original_Multi).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Original_Solo);
-				DMSList.getEnv(EnviName.S_Original_Solo).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Snow);
+				DMSList.getEnv(EnviName.Snow).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Speed);
+				DMSList.getEnv(EnviName.Speed).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Rally);
+				DMSList.getEnv(EnviName.Rally).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 			if(AllMod.tmspath != "")
 			{
-				DMSList.addEnv(EnviName.S_Sunrise_Solo);
-				DMSList.getEnv(EnviName.S_Sunrise_Solo).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Sunrise_Menu);
-				DMSList.getEnv(EnviName.S_Sunrise_Menu).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
-				DMSList.addEnv(EnviName.S_Sunrise_Multi);
-				DMSList.getEnv(EnviName.S_Sunrise_Multi).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Island);
+				DMSList.getEnv(EnviName.Island).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Bay);
+				DMSList.getEnv(EnviName.Bay).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Coast);
+				DMSList.getEnv(EnviName.Coast).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 			if(AllMod.tmnpath != "")
 			{
-				DMSList.addEnv(EnviName.S_Nation);
-				DMSList.getEnv(EnviName.S_Nation).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
+				DMSList.addEnv(EnviName.Stadium);
+				DMSList.getEnv(EnviName.Stadium).eMsg += new clsEnvir.eMsgEventHandler(affmessage);
 			}
 		}
 
@@ -1527,18 +1528,19 @@ namespace EMD
 			{
 				// Unbanning acts on the first checked row only. Banning erases and bans every
 				// checked row.
-				ModClass temp = ViewMod.getValue(lst_mods.CheckedIndices[0]);
+				ModClass temp = ViewMod.getValue(Convert.ToInt32(lst_mods.CheckedItems[0].Tag));
 				if(temp.statut == Statut.ban)
 				{
-					ViewMod.getValue(lst_mods.CheckedIndices[0]).statut = Statut.news;
+					temp.statut = Statut.news;
 				}
 				else if(MessageBox.Show("Are you sure to ban this mod ?\nA ban mod is erased, You must download it again","Confirm",MessageBoxButtons.YesNo,MessageBoxIcon.Warning)==DialogResult.Yes)
 				{
-					foreach(int i in lst_mods.CheckedIndices)
+					foreach(ListViewItem itm in lst_mods.CheckedItems)
 					{						
+						int i = Convert.ToInt32(itm.Tag);
 						// A banned mod that is the environment's default is restored before it is
 						// erased.
-						if(DMSList.getEnv(ViewMod.getValue(i).convert2DMS()).sName == ViewMod.getValue(i).getZipName())
+						if(DMSList.getEnv(ViewMod.getValue(i).convert2DMS()).GetModName() == ViewMod.getValue(i).getZipName())
 						{
 							DMSList.getEnv(ViewMod.getValue(i).convert2DMS()).PRestore();
 						}
@@ -1568,7 +1570,7 @@ namespace EMD
 
 		private void cmd_dms_Click(object sender, System.EventArgs e)
 		{
-			DMSform dform = new DMSform(AllMod.tmopath,AllMod.tmspath);
+			DMSform dform = new DMSform(AllMod.tmopath,AllMod.tmspath,AllMod.tmnpath);
 			dform.ShowDialog();
 		}
 

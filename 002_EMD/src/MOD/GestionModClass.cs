@@ -224,10 +224,9 @@ namespace EMD.MOD
 							case "note":
 								try
 								{
-									// The decimal point is turned into a comma before parsing, so
-									// this relies on the current culture using a comma as its
-									// decimal separator. If parsing fails the note is -1.
-									mod.note = (float)Convert.ToDouble(xtr.Value.Replace(".",",").Trim());
+									// The XML writes the note with a decimal point, so it is parsed
+									// in the invariant culture. If parsing fails the note is -1.
+									mod.note = (float)Convert.ToDouble(xtr.Value.Trim(), System.Globalization.CultureInfo.InvariantCulture);
 								}
 								catch(Exception)
 								{
@@ -300,6 +299,8 @@ namespace EMD.MOD
 						break;
 				} // Switch
 			
+			// Closing the response frees its connection for the next request to the site.
+			mod_downloaded.Close();
 			return tmod.Count;
 		}
 		

@@ -98,28 +98,28 @@ namespace EMD.MOD
         }
 
         /// <summary>
-        /// Rally maps to ROAD, and all falls back to SNOW.
+        /// Each environment maps to its DMS name, and all falls back to Snow.
         /// </summary>
         public DMS.DMS.EnviName convert2DMS()
         {
             switch (envi)
             {
                 case Envi.bay:
-                    return DMS.DMS.EnviName.BAY;
+                    return DMS.DMS.EnviName.Bay;
                 case Envi.coast:
-                    return DMS.DMS.EnviName.COAST;
+                    return DMS.DMS.EnviName.Coast;
                 case Envi.island:
-                    return DMS.DMS.EnviName.ISLAND;
+                    return DMS.DMS.EnviName.Island;
                 case Envi.rally:
-                    return DMS.DMS.EnviName.ROAD;
+                    return DMS.DMS.EnviName.Rally;
                 case Envi.snow:
-                    return DMS.DMS.EnviName.SNOW;
+                    return DMS.DMS.EnviName.Snow;
                 case Envi.speed:
-                    return DMS.DMS.EnviName.SPEED;
+                    return DMS.DMS.EnviName.Speed;
                 case Envi.stadium:
-                    return DMS.DMS.EnviName.STADIUM;
+                    return DMS.DMS.EnviName.Stadium;
                 default:
-                    return DMS.DMS.EnviName.SNOW;
+                    return DMS.DMS.EnviName.Snow;
             }
         }
 
