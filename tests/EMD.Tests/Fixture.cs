@@ -35,8 +35,15 @@ namespace EMD.Tests
 			site = Process.Start(new ProcessStartInfo("python3", Path.Combine(dir, "stubs/modsite/modsite.py") + " " + port) { UseShellExecute = false, RedirectStandardError = true });
 			site.ErrorDataReceived += (s, e) => { };
 			site.BeginErrorReadLine();
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => site.Kill();
-			AppDomain.CurrentDomain.DomainUnload += (s, e) => site.Kill();
+			EventHandler end = (s, e) =>
+			{
+				if (!site.HasExited)
+					site.Kill();
+				File.Delete(Ini);
+				File.Delete(Ban);
+			};
+			AppDomain.CurrentDomain.ProcessExit += end;
+			AppDomain.CurrentDomain.DomainUnload += end;
 			for (int i = 0; i < 100; i++)
 			{
 				try { new TcpClient("127.0.0.1", port).Close(); break; }
