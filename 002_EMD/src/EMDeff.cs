@@ -341,7 +341,7 @@ namespace EMD {
         }
         private delegate void SetCheckedControlCallBack(int num);
         private void setCheckedControl(int num) {
-            if (this.chkDlList.InvokeRequired) {
+            if (this.InvokeRequired) {
                 SetCheckedControlCallBack d = new SetCheckedControlCallBack(setCheckedControl);
                 this.Invoke(d, new object[] { num });
             } else {
@@ -351,7 +351,7 @@ namespace EMD {
 
         private delegate void SetTextControlCallBack(Control c, string s);
         private void setTextControl(Control c, string s) {
-            if (c.InvokeRequired) {
+            if (this.InvokeRequired) {
                 SetTextControlCallBack d = new SetTextControlCallBack(setTextControl);
                 this.Invoke(d, new object[] { c, s });
             } else {
@@ -361,7 +361,7 @@ namespace EMD {
 
         private delegate void SetProgressCallBack(ProgressBar c, int v);
         private void setValueProgress(ProgressBar c, int v) {
-            if (c.InvokeRequired) {
+            if (this.InvokeRequired) {
                 SetProgressCallBack d = new SetProgressCallBack(setValueProgress);
                 this.Invoke(d, new object[] { c, v });
             } else {
@@ -370,7 +370,7 @@ namespace EMD {
         }
 
         private void setMaxProgress(ProgressBar c, int v) {
-            if (c.InvokeRequired) {
+            if (this.InvokeRequired) {
                 SetProgressCallBack d = new SetProgressCallBack(setMaxProgress);
                 this.Invoke(d, new object[] { c, v });
             } else {
@@ -380,7 +380,7 @@ namespace EMD {
 
         private delegate void SetImageCallBack(PictureBox c, Image i);
         private void setImage(PictureBox c, Image i) {
-            if (c.InvokeRequired) {
+            if (this.InvokeRequired) {
                 SetImageCallBack d = new SetImageCallBack(setImage);
                 this.Invoke(d, new object[] { c, i });
             } else {
