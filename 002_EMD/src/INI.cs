@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 
 namespace INI
@@ -30,16 +30,15 @@ namespace INI
 		/// </summary>
 		public static void EcrireINI(string section, string key, string value, string file)
 		{
-			ArrayList lines = new ArrayList();
+			List<string> lines = new List<string>();
 			if (File.Exists(file))
 				lines.AddRange(File.ReadAllLines(file));
-			string[] tab = (string[])lines.ToArray(typeof(string));
-			int i = TrouveCle(tab, section, key);
+			int i = TrouveCle(lines, section, key);
 			if (i >= 0)
 				lines[i] = key + "=" + value;
 			else
 			{
-				int s = TrouveSection(tab, section);
+				int s = TrouveSection(lines, section);
 				if (s < 0)
 				{
 					lines.Add("[" + section + "]");
@@ -47,27 +46,27 @@ namespace INI
 				}
 				// The key goes after the section's last line, before the next section.
 				int fin = s + 1;
-				while (fin < lines.Count && !((string)lines[fin]).Trim().StartsWith("["))
+				while (fin < lines.Count && !lines[fin].Trim().StartsWith("["))
 					fin++;
 				lines.Insert(fin, key + "=" + value);
 			}
-			File.WriteAllLines(file, (string[])lines.ToArray(typeof(string)));
+			File.WriteAllLines(file, lines);
 		}
 
-		private static int TrouveSection(string[] lines, string section)
+		private static int TrouveSection(IList<string> lines, string section)
 		{
-			for (int i = 0; i < lines.Length; i++)
+			for (int i = 0; i < lines.Count; i++)
 				if (String.Compare(lines[i].Trim(), "[" + section + "]", true) == 0)
 					return i;
 			return -1;
 		}
 
-		private static int TrouveCle(string[] lines, string section, string key)
+		private static int TrouveCle(IList<string> lines, string section, string key)
 		{
 			int i = TrouveSection(lines, section);
 			if (i < 0)
 				return -1;
-			for (i++; i < lines.Length && !lines[i].Trim().StartsWith("["); i++)
+			for (i++; i < lines.Count && !lines[i].Trim().StartsWith("["); i++)
 			{
 				int eq = lines[i].IndexOf('=');
 				if (eq > 0 && String.Compare(lines[i].Substring(0, eq).Trim(), key, true) == 0)

@@ -106,9 +106,9 @@ namespace EMD.Tests
 			return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
-		public static void Click(object o, string handler)
+		public static void Click(object o, string handler, EventArgs e = null)
 		{
-			o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
+			o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, e ?? EventArgs.Empty });
 		}
 
 		/// <summary>Hands the next modal window (a dialog or a message box) to act.</summary>
