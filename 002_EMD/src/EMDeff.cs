@@ -296,7 +296,7 @@ namespace EMD {
                         if (this.abort) {
                             ReceiveStream.Close();
                             File.Delete(file);
-                            Close();
+                            myClose();
                             return;
                         }
                         bytes_read = ReceiveStream.Read(readbuffer, 0, 102400);
@@ -399,11 +399,12 @@ namespace EMD {
             this.dejadl = 0;
             this.nvdejadl = 0;
             try {
-                img_mod.Image = null;
+                setImage(img_mod, null);
                 System.Net.WebRequest webRequest = System.Net.WebRequest.Create(amod.image);
                 webRequest.Timeout = 3000;
-                System.Net.WebResponse resp = webRequest.GetResponse();
-                setImage(img_mod, Image.FromStream(resp.GetResponseStream()));
+                using (System.Net.WebResponse resp = webRequest.GetResponse()) {
+                    setImage(img_mod, Image.FromStream(resp.GetResponseStream()));
+                }
             } catch {
             }
         }

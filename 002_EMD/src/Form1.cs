@@ -1208,8 +1208,8 @@ namespace EMD
 		{
 			
 			// The previous mod's image is cleared first so it is not shown while the new one
-			// loads.
-			img_mod.Image = null;
+			// loads. This runs on its own thread, so the picture box is changed on the window's.
+			this.BeginInvoke(new MethodInvoker(delegate { img_mod.Image = null; }));
 			if(CurrentMod.image != null)
 			{
 				try
@@ -1218,9 +1218,11 @@ namespace EMD
 					// Any request or decoding failure is swallowed, and the picture then stays
 					// empty.
 					uprq.Timeout = 3000;
-					WebResponse rp = uprq.GetResponse();
-					img_mod.Image = System.Drawing.Image.FromStream(rp.GetResponseStream());
-					rp.Close();
+					using(WebResponse rp = uprq.GetResponse())
+					{
+						System.Drawing.Image img = System.Drawing.Image.FromStream(rp.GetResponseStream());
+						this.BeginInvoke(new MethodInvoker(delegate { img_mod.Image = img; }));
+					}
 				}
 				catch
 				{
@@ -1369,6 +1371,12 @@ namespace EMD
 		/// </summary>
 		private void affmessage(DMS.DMS.Message msg,string env, string zip)
 		{
+			// changeDefautMod reports from its own thread: the message is shown on the window's.
+			if(this.InvokeRequired)
+			{
+				this.Invoke(new clsEnvir.eMsgEventHandler(affmessage), new object[] {msg, env, zip});
+				return;
+			}
 			if(msg != DMS.DMS.Message.MSG_END)
 			{
 				switch (msg)
@@ -1427,8 +1435,11 @@ namespace EMD
 					cmd_default.Tag = "1";
 				}
 			}
-			this.Enabled = true;
-			cmd_default.Image = Button.Images[Convert.ToInt32(cmd_default.Tag)];
+			this.Invoke(new MethodInvoker(delegate
+			{
+				this.Enabled = true;
+				cmd_default.Image = Button.Images[Convert.ToInt32(cmd_default.Tag)];
+			}));
 		}
 
 		private void cmd_install_Click(object sender, System.EventArgs e)

@@ -15,6 +15,7 @@ namespace EMD.Tests
 	/// <summary>
 	/// Starts the stand-in mod site once and points the default web proxy at it, so the program's
 	/// fixed addresses reach it; makes game folders; reaches the forms' private handlers.
+	/// A control used from a thread other than its own throws, as on Windows under a debugger.
 	/// </summary>
 	public static class Fixture
 	{
@@ -50,6 +51,7 @@ namespace EMD.Tests
 				catch (SocketException) { Thread.Sleep(100); }
 			}
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+			Control.CheckForIllegalCrossThreadCalls = true;
 		}
 
 		/// <summary>A game folder whose environments hold original media, and fresh settings.</summary>

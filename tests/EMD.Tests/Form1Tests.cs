@@ -116,6 +116,22 @@ namespace EMD.Tests
 		}
 
 		[Fact]
+		public void DownloadShowsThePictureAndCancelKeepsNoFile()
+		{
+			string tmo = Fixture.Game();
+			Fixture.Options(tmo, "", "");
+			EMD.MOD.GestionModClass all = new EMD.MOD.GestionModClass();
+			all.tmopath = tmo;
+			all.createPath();
+			all.loadFromUrl(Fixture.Catalogue, Fixture.Ban);
+			Download dl = new Download(all.tmod, "", tmo, "");
+			Fixture.Click(dl, "cmdCancel_Click");
+			dl.ShowDialog();
+			Assert.NotNull(Fixture.Get<PictureBox>(dl, "img_mod").Image);
+			Assert.Empty(Directory.GetFiles(Path.Combine(tmo, "GameData/Skins"), "*", SearchOption.AllDirectories));
+		}
+
+		[Fact]
 		public void MakesAnInstalledModTheDefaultAndRestoresTheEnvironment()
 		{
 			string tmo = Fixture.Game("Alpine");

@@ -299,8 +299,11 @@ namespace EMD.MOD
 						break;
 				} // Switch
 			
-			// Closing the response frees its connection for the next request to the site.
+			// Closing the reader, the response under it and the web client frees the connection
+			// for the next request to the site.
+			xtr.Close();
 			mod_downloaded.Close();
+			wc.Dispose();
 			return tmod.Count;
 		}
 		
