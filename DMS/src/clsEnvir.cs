@@ -49,12 +49,9 @@ namespace DMS.DMS
 			}
 		}
 	
-		[System.Runtime.CompilerServices.IndexerName("sDirEnvMoods")]
-		private string this[string sMood]
+		private string sDirEnvMoods(string sMood)
 		{
-			get {
-				return System.IO.Path.Combine ( System.IO.Path.Combine(msRootDir , "GameData"), System.IO.Path.Combine ( msName , @"Media\Moods\" + sMood));
-			}
+			return System.IO.Path.Combine ( System.IO.Path.Combine(msRootDir , "GameData"), System.IO.Path.Combine ( msName , @"Media\Moods\" + sMood));
 		}
 		private string sDirEnvAudio
 		{

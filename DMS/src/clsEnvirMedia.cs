@@ -20,7 +20,7 @@ namespace DMS.DMS
 			{
 				this.eMsg(Message.MSG_RETORE, msName, "");
 			}
-			foreach (string[] dir in this.MediaDirs(this[""]))
+			foreach (string[] dir in this.MediaDirs(this.sDirEnvMoods("")))
 			{
 				if (Directory.Exists(dir[0]))
 				{
@@ -49,7 +49,7 @@ namespace DMS.DMS
 				Directory.Delete(this.sDirBackup, true);
 			}
 			Directory.CreateDirectory(this.sDirBackup);
-			foreach (string[] dir in this.MediaDirs(this[""]))
+			foreach (string[] dir in this.MediaDirs(this.sDirEnvMoods("")))
 			{
 				CopyDir(dir[0], dir[1]);
 			}
@@ -82,7 +82,7 @@ namespace DMS.DMS
 					}
 					else if (parts[0] == "Moods" && parts.Length > 2)
 					{
-						sDir = this[parts[1]];
+						sDir = this.sDirEnvMoods(parts[1]);
 						first = 2;
 					}
 					else if (parts[0] == "wav")
@@ -119,7 +119,7 @@ namespace DMS.DMS
 			{
 				foreach (DirectoryInfo mood in new DirectoryInfo(sMoods).GetDirectories())
 				{
-					dirs.Add(new string[] { this[mood.Name], Path.Combine(this.sDirBackup, Path.Combine("Moods", mood.Name)) });
+					dirs.Add(new string[] { this.sDirEnvMoods(mood.Name), Path.Combine(this.sDirBackup, Path.Combine("Moods", mood.Name)) });
 				}
 			}
 			dirs.Add(new string[] { this.sDirEnvAudio, Path.Combine(this.sDirBackup, "wav") });
