@@ -25,16 +25,16 @@ namespace DMS.DMS
 			GameName gn = getGameName(e);
 			// An environment whose game root is null or empty is skipped, so getEnv returns null
 			// for it.
-			if (gn == DMS.GameName.TMO & !string.IsNullOrEmpty(rootTMO))
+			if (gn == GameName.TMO && !string.IsNullOrEmpty(rootTMO))
 			{
 				mList[(int)e] = new clsEnvir(rootTMO, getEnvName(e));
 				return;
 
-			} else if (getGameName(e) == DMS.GameName.TMS & !string.IsNullOrEmpty(rootTMS))
+			} else if (gn == GameName.TMS && !string.IsNullOrEmpty(rootTMS))
 			{
 				mList[(int)e] = new clsEnvir(rootTMS, getEnvName(e));
 				return;
-			} else if (getGameName(e) == DMS.GameName.TMN & !string.IsNullOrEmpty(rootTMN))
+			} else if (gn == GameName.TMN && !string.IsNullOrEmpty(rootTMN))
 			{
 				mList[(int)e] = new clsEnvir(rootTMN, getEnvName(e));
 			}
@@ -48,36 +48,28 @@ namespace DMS.DMS
 
 		private static string getEnvName(EnviName e)
 		{
-			string returnVal = default;
 			switch (e)
 			{
 				case EnviName.Bay:
-                    return "Bay";
-
+					return "Bay";
 				case EnviName.Coast:
-					returnVal = "Coast";
-					break;
+					return "Coast";
 				case EnviName.Island:
 					// The name becomes a folder name under GameData, Skins and DMS_Backup.
-					returnVal = "Island";
-					break;
+					return "Island";
 				case EnviName.Rally:
-					returnVal = "Rally";
-					break;
+					return "Rally";
 				case EnviName.Snow:
 					// EnviName.Snow maps to the folder name "Alpine".
-					returnVal = "Alpine";
-					break;
+					return "Alpine";
 				case EnviName.Speed:
-					returnVal = "Speed";
-					break;
+					return "Speed";
 				case EnviName.Stadium:
-					returnVal = "Stadium";
-					break;
+					return "Stadium";
 
 
 			}
-			return returnVal;
+			return null;
 		}
 
 		/// <summary>
@@ -86,34 +78,26 @@ namespace DMS.DMS
 		/// </summary>
 		private static GameName getGameName(EnviName e)
 		{
-			GameName returnVal = default;
 			switch (e)
 			{
 				case EnviName.Bay:
-					returnVal = DMS.GameName.TMS;
-					break;
+					return GameName.TMS;
 				case EnviName.Coast:
-					returnVal = DMS.GameName.TMS;
-					break;
+					return GameName.TMS;
 				case EnviName.Island:
-					returnVal = DMS.GameName.TMS;
-					break;
+					return GameName.TMS;
 				case EnviName.Rally:
-					returnVal = DMS.GameName.TMO;
-					break;
+					return GameName.TMO;
 				case EnviName.Snow:
-					returnVal = DMS.GameName.TMO;
-					break;
+					return GameName.TMO;
 				case EnviName.Speed:
-					returnVal = DMS.GameName.TMO;
-					break;
+					return GameName.TMO;
 				case EnviName.Stadium:
-					returnVal = DMS.GameName.TMN;
-					break;
+					return GameName.TMN;
 
 
 			}
-			return returnVal;
+			return GameName.TMO;
 		}
 
 	}
