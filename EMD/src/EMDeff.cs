@@ -640,7 +640,7 @@ namespace EMD {
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.TransparencyKey = System.Drawing.Color.Magenta;
-            this.Load += new System.EventHandler(this.Option_Load);
+            this.Load += new System.EventHandler(this.DMSform_Load);
             this.groupBox1.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -652,7 +652,7 @@ namespace EMD {
             SendMessage(this.Handle, 274, 61458, false);
         }
 
-        private void Option_Load(object sender, EventArgs e) {
+        private void DMSform_Load(object sender, EventArgs e) {
             if (this.tmopath != "") {
                 this.DMSList.addEnv(DMS.DMS.EnviName.Speed);
                 this.DMSList.getEnv(DMS.DMS.EnviName.Speed).eMsg += new DMS.DMS.clsEnvir.eMsgEventHandler(this.affmessage);

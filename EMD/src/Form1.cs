@@ -212,7 +212,7 @@ namespace EMD
 			this.lst_mods.View = System.Windows.Forms.View.Details;
 			this.lst_mods.SelectedIndexChanged += new System.EventHandler(this.lst_mods_SelectedIndexChanged);
 			this.lst_mods.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.lst_mods_ItemCheck);
-			this.lst_mods.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.listView1_ColumnClick);
+			this.lst_mods.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lst_mods_ColumnClick);
 			// 
 			// CH_check
 			// 
@@ -484,7 +484,7 @@ namespace EMD
 			this.cmd_reduce.Tag = "3";
 			this.toolTip1.SetToolTip(this.cmd_reduce, "Reduce Application");
 			this.cmd_reduce.MouseLeave += new System.EventHandler(this.Menu_MouseLeave);
-			this.cmd_reduce.Click += new System.EventHandler(this.cmd_reduce_Click_1);
+			this.cmd_reduce.Click += new System.EventHandler(this.cmd_reduce_Click);
 			this.cmd_reduce.MouseEnter += new System.EventHandler(this.Menu_MouseEnter);
 			// 
 			// cmd_close
@@ -1230,7 +1230,7 @@ namespace EMD
 				}
 			}
 		}
-		private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
+		private void lst_mods_ColumnClick(object sender, ColumnClickEventArgs e)
 		{
 			if(lst_mods.Sorting == SortOrder.Ascending)
 				lst_mods.Sorting = SortOrder.Descending;
@@ -1298,7 +1298,7 @@ namespace EMD
 			}
 		}
 
-		private void cmd_reduce_Click_1(object sender, System.EventArgs e)
+		private void cmd_reduce_Click(object sender, System.EventArgs e)
 		{
 			WindowState=FormWindowState.Minimized;
 		}

@@ -88,9 +88,9 @@ namespace EMD.Tests
 			Fixture.Options(tmo, "", "");
 			Form1 form = Fixture.Open();
 			ListView list = List(form);
-			Fixture.Click(form, "listView1_ColumnClick", new ColumnClickEventArgs(2));
+			Fixture.Click(form, "lst_mods_ColumnClick", new ColumnClickEventArgs(2));
 			Assert.Equal("Winter Night:New;Red Canyon:New;Muddy Roads:New;", Rows(form));
-			Fixture.Click(form, "listView1_ColumnClick", new ColumnClickEventArgs(2));
+			Fixture.Click(form, "lst_mods_ColumnClick", new ColumnClickEventArgs(2));
 			Assert.Equal("Muddy Roads:New;Red Canyon:New;Winter Night:New;", Rows(form));
 			list.Items[0].Checked = true;
 			list.Items[1].Checked = true;
