@@ -53,7 +53,7 @@ namespace EMD {
             this.tms = tms;
             this.tmn = tmn;
         }
-        // <summary>
+        /// <summary>
         /// Nettoyage des ressources utilisées.
         /// </summary>
         protected override void Dispose(bool disposing) {
@@ -230,8 +230,8 @@ namespace EMD {
             this.abort = true;
         }
         private void deplace(object sender, MouseEventArgs e) {
-            Download.ReleaseCapture();
-            Download.SendMessage(this.Handle, 274, 61458, false);
+            ReleaseCapture();
+            SendMessage(this.Handle, 0x112, 0xf012, false);
         }
         private void Download_Load(object sender, EventArgs e) {
             foreach (MOD.ModClass mod in ModList) {
@@ -299,7 +299,7 @@ namespace EMD {
                             myClose();
                             return;
                         }
-                        bytes_read = ReceiveStream.Read(readbuffer, 0, 102400);
+                        bytes_read = ReceiveStream.Read(readbuffer, 0, readbuffer.Length);
                         m_file_size += bytes_read;
                         fs = new System.IO.FileStream(file, System.IO.FileMode.Append, System.IO.FileAccess.Write);
                         fs.Write(readbuffer, 0, bytes_read);
@@ -468,7 +468,7 @@ namespace EMD {
         }
 
         /// <summary>
-        /// Nettoyage des ressources utilisŠes.
+        /// Nettoyage des ressources utilisées.
         /// </summary>
         protected override void Dispose(bool disposing) {
             if (disposing) {
@@ -479,10 +479,10 @@ namespace EMD {
             base.Dispose(disposing);
         }
 
-        #region Code gŽnŽrŽ par le Concepteur Windows Forms
+        #region Code généré par le Concepteur Windows Forms
         /// <summary>
-        ///		MŽthode requise pour la prise en charge du concepteur - ne modifiez pas
-        ///		le contenu de cette mŽthode avec l'ŽÇditeur de code.
+        ///		Méthode requise pour la prise en charge du concepteur - ne modifiez pas
+        ///		le contenu de cette méthode avec l'éditeur de code.
         /// </summary>
         private void InitializeComponent() {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DMSform));
@@ -649,7 +649,7 @@ namespace EMD {
 
         private void deplace(object sender, MouseEventArgs e) {
             ReleaseCapture();
-            SendMessage(this.Handle, 274, 61458, false);
+            SendMessage(this.Handle, 0x112, 0xf012, false);
         }
 
         private void DMSform_Load(object sender, EventArgs e) {
