@@ -254,7 +254,7 @@ namespace EMD.MOD
 								// Bans are matched on name followed directly by author with no
 								// separator, the same string saveBan writes, so the two must stay
 								// in step.
-								if (bans.Contains(mod.Name+""+mod.Author))
+								if (bans.Contains(mod.Name+mod.Author))
 								{
 									mod.statut = Statut.ban;
 								}
