@@ -220,6 +220,7 @@ namespace EMD {
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.TransparencyKey = System.Drawing.Color.Magenta;
             this.Load += new System.EventHandler(this.Download_Load);
+            this.Shown += new System.EventHandler(this.Download_Shown);
             this.GroupBox1.ResumeLayout(false);
             this.GroupBox2.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -237,6 +238,10 @@ namespace EMD {
             foreach (MOD.ModClass mod in ModList) {
                 chkDlList.Items.Add(mod.Name);
             }
+        }
+        private void Download_Shown(object sender, EventArgs e) {
+            // The download starts once the dialog is on screen: Mono raises Load while the
+            // window is still being made, and a worker started then skips Invoke and fails.
             thz = new Thread(new ThreadStart(StartDl));
             thz.Start();
         }
