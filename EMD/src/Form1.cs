@@ -1068,7 +1068,6 @@ namespace EMD
 		}
 		private void load_list()
 		{
-			Color fColor = Color.Chocolate;
 			lst_mods.Items.Clear();	
 			ViewMod.reset();
 			while (ViewMod.next()) 
@@ -1110,7 +1109,7 @@ namespace EMD
 				}
 				else
 				{
-					itm.SubItems[0].ForeColor = fColor;
+					itm.SubItems[0].ForeColor = Color.Chocolate;
 					itm.SubItems.AddRange(new string[] {"",
 														   ViewMod.current.Name,
 														   ViewMod.current.Author,
